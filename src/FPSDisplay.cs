@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class FPSDisplay : MonoBehaviour
+{
+	float deltaTime = 0.0f;
+
+	void Update()
+	{
+		// Exponential moving average with weight 0.1, so one slow frame moves the shown value only
+		// a tenth of the way.
+		deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+	}
+
+	void OnGUI()
+	{
+		int w = Screen.width, h = Screen.height;
+
+		GUIStyle style = new GUIStyle();
+
+		// Font and row height are 2% of screen height, e.g. 21 pixels on a 1080 screen.
+		Rect rect = new Rect(0, 0, w, h * 2 / 100);
+		style.alignment = TextAnchor.UpperLeft;
+		style.fontSize = h * 2 / 100;
+		style.normal.textColor = new Color(0.0f, 1.0f, 0.0f, 1.0f);
+		float msec = deltaTime * 1000.0f;
+		// Shows infinity until the first Update has moved deltaTime off zero.
+		float fps = 1.0f / deltaTime;
+		string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
+		GUI.Label(rect, text, style);
+	}
+}

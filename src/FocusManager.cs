@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class FocusManager
+{
+    public static void FocusUp()
+    {
+        GetNavigable().Up();
+    }
+
+    public static void FocusRight()
+    {
+        GetNavigable().Right();
+    }
+
+    public static void FocusDown()
+    {
+        GetNavigable().Down();
+    }
+
+    public static void FocusLeft()
+    {
+        GetNavigable().Left();
+    }
+
+    /// <summary>
+    /// Throws if the focused control has no navigation entry, including when nothing has focus.
+    /// </summary>
+    private static Navigable GetNavigable()
+    {
+        string focus = GUI.GetNameOfFocusedControl();
+        Log.Debug("Got current focus: " + focus);
+        return Focusable.GetNavigable(focus);
+    }
+}
