@@ -303,9 +303,9 @@ internal class AudioManager : DestroyableScript
 
     private void PlayRandomKeyboardSound(bool forceSpaceBar)
     {
-        // Random.Range with ints excludes the upper bound, so this picks indices 1 to 14: the
-        // Space clip at 0 and the last key clip at 15 are never chosen.
-        var clip = _keyboardSounds.ElementAt(UnityEngine.Random.Range(1, 15));
+        // Random.Range with ints excludes the upper bound, so this picks one of the key clips at
+        // indices 1 to 15; the Space clip at 0 is never chosen.
+        var clip = _keyboardSounds.ElementAt(UnityEngine.Random.Range(1, 16));
         _mainAudioObject.GetComponent<AudioSource>().PlayOneShot(clip);
     }
 

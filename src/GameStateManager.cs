@@ -90,7 +90,7 @@ public class GameStateManager : Destroyable
     {
         // Arcade shows it on the first level of a new playthrough only; progress mode shows it
         // until the player has played before.
-        get { return Mode == GameMode.Arcade && levelsPlayed == 1 && !samePlaythrough || Mode == GameMode.Progress && !PlayerData.Instance.PlayedBefore; }
+        get { return Mode == GameMode.Arcade && levelsPlayed == 1 && !samePlaythrough || Mode == GameMode.Career && !PlayerData.Instance.PlayedBefore; }
     }
 
     public int PowerupSuperdrugs { get; private set; }
@@ -196,7 +196,7 @@ public class GameStateManager : Destroyable
         {
             restartLevel = level;
             score = 0;
-        } else if (Mode == GameMode.Progress) {
+        } else if (Mode == GameMode.Career) {
             restartLevel = level;
         }
 
@@ -212,7 +212,7 @@ public class GameStateManager : Destroyable
 
     public void LevelComplete(int level, LevelStar[] levelStars) {
 
-        if (Mode == GameMode.Progress) {
+        if (Mode == GameMode.Career) {
             // Save stars in Progress mode
             StarManager.SetLevelStars(level, levelStars);
         } else {

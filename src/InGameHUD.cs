@@ -1,5 +1,4 @@
 using Events;
-using PersistentData;
 using Spawning;
 using UnityEngine;
 using System;

@@ -101,7 +101,7 @@ public class LevelManager : DestroyableScript
                     GameStateManager.Instance.LevelComplete(level, _levelStars);
                     // Outside Normal mode, beating level 24 or above ends the whole game instead
                     // of moving to the next level.
-                    if (GameStateManager.Instance.Mode != GameMode.Normal && level >= 24)
+                    if (GameStateManager.Instance.Mode != GameMode.Career && level >= 24)
                     {
                         PopupGameOver popup = gameObject.GetComponent<PopupGameOver>();
                         popup.IsGameComplete = true;

@@ -198,7 +198,7 @@ public class LevelSceneManager : MonoBehaviour
         // The star count indexes starIcons, so it must stay between 0 and 3.
         int numOfStarsAchievedForLevel = StarManager.GetLevelStars(level).Count(s => s.IsComplete);
 
-        GUILayout.Label(GameStateManager.Instance.Mode == GameMode.Normal ? starIcons[numOfStarsAchievedForLevel] : noStarIcon, starsSkin.label,
+        GUILayout.Label(GameStateManager.Instance.Mode == GameMode.Career ? starIcons[numOfStarsAchievedForLevel] : noStarIcon, starsSkin.label,
             GUILayout.Width(Screen.width * 0.08f));
 
         if (GameStateManager.Instance.Mode == GameMode.Arcade)

@@ -13,12 +13,12 @@ public class PointsManager : DestroyableScript
 			{
                 var evt = (EnemyDiedEvent)@event;
 				var key = evt.Unit.GetType().Name;
-				GameStateManager.Instance.ScorePoints(evt.Unit.PointsValue);
+				GameStateManager.Instance.ScorePoints((int)evt.Unit.PointsValue);
             };
 
             System.Action<IEvent> cellRescued = (@event) => 
 			{
-                GameStateManager.Instance.ScorePoints(((CellRescuedEvent)@event).Unit.PointsValue);
+                GameStateManager.Instance.ScorePoints((int)((CellRescuedEvent)@event).Unit.PointsValue);
             };
 
             System.Action<IEvent> protectivedrugCollected = (@event) => 

@@ -52,7 +52,7 @@ public class PopupGameOver : PopupBase
 	{
 		GUILayout.Label (IsGameComplete ? "GAME COMPLETE" : "GAME OVER", purpleSkin.label);
 		
-		if (GameStateManager.Instance.Mode == GameMode.CAREER) {
+		if (GameStateManager.Instance.Mode == GameMode.Career) {
 			ContentCareer ();
 		} else {
 			ContentArcade ();

@@ -41,7 +41,7 @@ public class PopupLevelComplete : PopupBase
 		GUILayoutFactory.Label ("Level " + LevelManager.level + " Complete", 
 			GUILayoutFactory.GetLargeFontSize (), blueSkin);
 		
-		if (GameStateManager.Instance.Mode == GameMode.CAREER) {
+		if (GameStateManager.Instance.Mode == GameMode.Career) {
 			ContentCareer ();
 		} else {
 			ContentArcade ();

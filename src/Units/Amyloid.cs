@@ -1,5 +1,4 @@
 using UnityEngine;
-using UniRx;
 using Events;
 
 namespace Units

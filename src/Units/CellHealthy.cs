@@ -1,5 +1,4 @@
 using Events;
-using Sound;
 using UnityEngine;
 
 namespace Units
@@ -19,7 +18,7 @@ namespace Units
         /// <summary>
         /// The points depend on how it ended: killed cells and rescued cells score differently.
         /// </summary>
-        public override Points PointsValue { get { return isDead ? Points.CellHealthyKilled : Points.CellHealthy; } }
+        public override Points PointsValue { get { return isDead ? Points.CellHealthyDestroyed : Points.CellHealthyRescued; } }
 
         public void Update()
         {

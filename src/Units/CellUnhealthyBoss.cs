@@ -1,7 +1,6 @@
 using System.Text;
 using Events;
 using UnityEngine;
-using Sound;
 using Spawning;
 
 namespace Units

@@ -1,5 +1,4 @@
 using Events;
-using Sound;
 using UnityEngine;
 
 namespace Units
