@@ -422,7 +422,7 @@ namespace UnityEngine
         public string Kind, Text, Name, Image;
         public override string ToString()
         {
-            return Kind + (string.IsNullOrEmpty(Text) ? "" : " \"" + Text + "\"") + (Name == null ? "" : " [" + Name + "]") + (Image == null ? "" : " (" + Image + ")");
+            return Kind + (string.IsNullOrEmpty(Text) ? "" : " \"" + Text.Replace("\r", "").Replace("\n", "\\n") + "\"") + (Name == null ? "" : " [" + Name + "]") + (Image == null ? "" : " (" + Image + ")");
         }
     }
 }
