@@ -220,9 +220,9 @@ public class GameStateManager : Destroyable
             // Get time bonus
             LevelStar star = levelStars.FirstOrDefault(s => s.StarType == StarType.WithinTimeLimit);
             if (star != null) {
-                // Time bonus is 10 points per unit left on the time star, never below zero; e.g.
-                // 12.7 gives 120.
-                timeRemainingBonus = Math.Max(((int)star.Value) * 10, 0);
+                // Time bonus is 10 points per second left under the time star's limit, never
+                // below zero; e.g. 42 seconds against 60 gives 180.
+                timeRemainingBonus = Math.Max((star.Criteria - (int)star.Value) * 10, 0);
                 ScorePoints(timeRemainingBonus);
             }
 

@@ -205,7 +205,7 @@ public class PlayerData : Destroyable
     {
         Log.Debug("Increasing stat count for key: '" + key + "'");
 
-        var currentValue = PlayerPrefs.GetInt(key, defaultValue: 0);
+        var currentValue = GetStatCount(key);
 
         // Lives are capped at 5; other stats have no cap.
         if (key == Playerlives && currentValue == 5)

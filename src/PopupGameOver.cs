@@ -113,9 +113,7 @@ public class PopupGameOver : PopupBase
 		} else if (IsGameComplete) {
 			ShowLeaders ();
 			
-			// Drawn under the Restart control name but stored in the Continue slot, so keyboard
-			// submit on it sets Restart and restarts rather than continuing.
-			buttonPresses ["MainScene.GameOver.Continue"] = GUILayoutFactory.Button ("MainScene.GameOver.Restart", 
+			buttonPresses ["MainScene.GameOver.Continue"] = GUILayoutFactory.Button ("MainScene.GameOver.Continue", 
 				blueSkin.button, 
 				"CONTINUE", 
 				iconRetry);

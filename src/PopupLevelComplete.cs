@@ -110,14 +110,14 @@ public class PopupLevelComplete : PopupBase
 	}
 	
 	/// <summary>
-	/// Total is recomputed on every pass; bonuses are shown here but only added to the score once
-	/// Next Level is pressed.
+	/// Total is recomputed on every pass; the bonuses were already added to the score when the
+	/// level completed, so targeting is what is left without them.
 	/// </summary>
 	private void ContentArcade() {
-		int score = GameStateManager.Instance.Score;
 		int timeBonus = GameStateManager.Instance.GetTimeRemainingBonus ();
 		int livesBonus = GameStateManager.Instance.GetLivesRemainingBonus ();
-		int total = score + timeBonus + livesBonus;
+		int total = GameStateManager.Instance.Score;
+		int score = total - timeBonus - livesBonus;
 		
 		GUILayoutFactory.Label ("Points", GUILayoutFactory.GetMediumFontSize (), popupSkin);
 		GUILayoutFactory.Label ("Targeting : " + score, GUILayoutFactory.GetSmallFontSize (), popupSkin);
@@ -143,9 +143,6 @@ public class PopupLevelComplete : PopupBase
 		//unfortunately this needs to be done because the button is in the base class
 		if (buttonPresses["MainScene.LevelComplete.NextLevel"]) {
 			buttonPresses["MainScene.LevelComplete.NextLevel"] = false;
-			// Adds just the bonuses, e.g. score 500 with time bonus 120 and lives bonus 80 adds
-			// 200 for a total of 700.
-			GameStateManager.Instance.ScorePoints(total - score);
 			if (LevelManager.level.Equals(24)) {
 				Application.LoadLevel("GameCompleteScene");
 		} else {

@@ -373,6 +373,7 @@ public class TutorialPopup : MonoBehaviour
                 Log.Debug("this.stepIndex = " + this.stepIndex);
                 if (this.stepIndex == this.tutorialSteps.Count - 1) // last step - finish tutorial
                 {
+                    GameStateManager.Instance.IsShowingTutorial = false;
                     currentStep = null;
                     IsInTutorial = false;
                     EventBus.Raise(new TutorialCompletedEvent());
@@ -399,8 +400,7 @@ public class TutorialPopup : MonoBehaviour
             else if (this.buttonPresses["MainScene.Tutorial.Yes"]) // Yes 
             {
                 this.buttonPresses["MainScene.Tutorial.Yes"] = false; // reset button so we don't skip a step
-                // Yes skips every remaining step. This is the only place here that clears
-                // IsShowingTutorial.
+                // Yes skips every remaining step.
                 GameStateManager.Instance.IsShowingTutorial = false;
                 currentStep = null;
                 IsInTutorial = false;

@@ -14,7 +14,7 @@ using UnityEngine;
 /// </summary>
 public static class Play
 {
-    public static void Open(string scene, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
+    public static void Open(string scene, RuntimePlatform platform = RuntimePlatform.WindowsPlayer, string web = null)
     {
         Engine.Reset();
         Clear(typeof(EventBus), "_eventCallbacks");
@@ -24,7 +24,7 @@ public static class Play
         LevelManager.level = 0;
         TutorialPopup.IsInTutorial = false;
         SceneBuilder.Setup(platform, 1280, 720, null, null);
-        WebAddresses.PointAt(null);
+        WebAddresses.PointAt(web);
         Engine.Open(scene);
     }
 

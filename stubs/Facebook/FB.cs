@@ -9,6 +9,7 @@ public static class FB
 
     public static void Init(Action onInitComplete, Action<bool> onHideUnity)
     {
+        UnityEngine.Debug.Log("FB init");
         onInitComplete();
     }
 
@@ -16,6 +17,7 @@ public static class FB
     {
         IsLoggedIn = true;
         UserId = "standin-user-1";
+        UnityEngine.Debug.Log("FB login: " + UserId);
         callback(new FBResult { Text = "{\"user_id\":\"" + UserId + "\"}" });
     }
 

@@ -109,7 +109,7 @@ namespace UnityEngine
 
             GUI.BeginPass();
             foreach (MonoBehaviour b in Live<MonoBehaviour>())
-                if (!b.destroyed && b.enabled && b.owner.activeInHierarchy) Send(b, "OnGUI");
+                if (!b.destroyed && b.enabled && b.started && b.owner.activeInHierarchy) Send(b, "OnGUI");
             GUI.EndPass();
 
             ProcessDestroys();
@@ -416,13 +416,15 @@ namespace UnityEngine
         public static string Focused { get { return GUI.focused; } }
     }
 
-    /// <summary>One control the GUI drew: its kind, text, control name and image name.</summary>
+    /// <summary>One control the GUI drew: its kind, text, control name, image name and GUI.color's alpha.</summary>
     public class GuiItem
     {
         public string Kind, Text, Name, Image;
+        internal float Alpha = 1;
         public override string ToString()
         {
-            return Kind + (string.IsNullOrEmpty(Text) ? "" : " \"" + Text.Replace("\r", "").Replace("\n", "\\n") + "\"") + (Name == null ? "" : " [" + Name + "]") + (Image == null ? "" : " (" + Image + ")");
+            return Kind + (string.IsNullOrEmpty(Text) ? "" : " \"" + Text.Replace("\r", "").Replace("\n", "\\n") + "\"") + (Name == null ? "" : " [" + Name + "]") + (Image == null ? "" : " (" + Image + ")")
+                + (Alpha < 1 ? " alpha " + Alpha.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) : "");
         }
     }
 }

@@ -101,7 +101,7 @@ namespace UnityEngine
 
         internal static GuiItem Record(string kind, string text, Texture image)
         {
-            var item = new GuiItem { Kind = kind, Text = text, Name = nextName, Image = image == null ? null : image.name };
+            var item = new GuiItem { Kind = kind, Text = text, Name = nextName, Image = image == null ? null : image.name, Alpha = color.a };
             nextName = null;
             drawing.Add(item);
             return item;
