@@ -42,7 +42,10 @@ namespace Player
             }
         }
 
-        /// <summary>Runs one command; input commands are followed by one frame so they take effect.</summary>
+        /// <summary>
+        /// Runs one command; input commands are followed by one frame so they take effect (and one
+        /// more when that frame loaded a scene, so the new scene has drawn).
+        /// </summary>
         public static void Run(string line)
         {
             string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -74,7 +77,9 @@ namespace Player
                 case "quit": Engine.QuitRequested = true; return;
                 default: Console.WriteLine("? unknown command " + w[0]); return;
             }
+            string scene = Application.loadedLevelName;
             Engine.Frame();
+            if (Application.loadedLevelName != scene) Engine.Frame();
         }
 
         private static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
