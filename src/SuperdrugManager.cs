@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Fires a held superdrug: every enemy on screen dies through its own death path, so deaths,
-/// points and statistics follow as for a kill.
+/// points and statistics follow as for a kill. The unhealthy cell boss is healed, not killed, so it is left alone.
 /// </summary>
 public class SuperdrugManager : MonoBehaviour
 {
@@ -20,7 +20,7 @@ public class SuperdrugManager : MonoBehaviour
         foreach (GameObject enemy in GameObject.FindGameObjectsWithTag(Tags.ENEMY))
         {
             BaseUnit unit = enemy.transform.root.GetComponent<BaseUnit>();
-            if (unit != null)
+            if (unit != null && !(unit is CellUnhealthyBoss))
             {
                 unit.Die();
             }

@@ -190,6 +190,22 @@ public class GameplayTests
     }
 
     [Fact]
+    public void LevelSixteenCompletesOnlyWhenTheCellBossIsHealedAndTheSuperdrugSparesIt()
+    {
+        Main.Start(16);
+        Main.Until(() => Object.FindObjectOfType<UnitSpawner>().IsFinished());
+        EventBus.Raise(new SuperdrugCollectedEvent());
+        int amyloids = Main.Count("Amyloid(Clone)");
+        Play.Press("Use Bomb");
+        Assert.Equal(amyloids, PlayerPrefs.GetInt("AmyloidKillCount"));
+        Play.Frames(60);
+        Assert.NotNull(Main.Find("UnhealthyCellBoss(Clone)"));
+        Assert.False(Play.Drawn("Complete") || Play.Drawn("GAME OVER"));
+        Main.Contact("Ship", "UnhealthyCellBoss(Clone)");
+        Main.Until(() => Play.Drawn("Level 16 Complete"));
+    }
+
+    [Fact]
     public void AHitCostsALifeAndARescuedCellGivesOneBack()
     {
         Main.Start();
@@ -361,7 +377,7 @@ public class GameplayTests
         Assert.Equal(1, spawner.PendingEnemySpawnCount());
         spawner.PendingSpawns.Dequeue();
         spawner.PendingSpawns.Dequeue();
-        spawner.PendingSpawns.Enqueue(new PendingSpawn { prefab = Main.Loader.UnhealthyCellBoss });
+        spawner.PendingSpawns.Enqueue(new PendingSpawn { prefab = Main.Loader.HealthyCell });
         Assert.True(spawner.IsFinished());
     }
 }

@@ -238,6 +238,8 @@ public class MenuTests
         Play.Frames(2);
         Assert.True(Play.Drawn("Amyloids destroyed: 7"));
         Assert.True(Play.Drawn("ANN"));
+        Play.Press("Down");
+        Assert.False(Play.Printed("exception"));
         Play.Click("STATS");
         Assert.Equal("HomeScene", Play.Scene);
     }

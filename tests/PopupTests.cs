@@ -91,6 +91,21 @@ public class PopupTests
     }
 
     [Fact]
+    public void CollectingAShieldShowsItsCardOnce()
+    {
+        Main.Start(2, GameMode.Arcade);
+        PlayerPrefs.SetString("KilledProtectiveDrugPickup", "True");
+        for (int run = 0; run < 2; run++)
+        {
+            while (Main.Find("ProtectivedrugPickup(Clone)") == null) Main.Kill("Amyloid(Clone)");
+            Main.Contact("Ship", "ProtectivedrugPickup(Clone)");
+            Assert.Equal(run == 0, Play.Drawn("Shield"));
+            Play.Click("RESUME");
+            Application.LoadLevel("MainScene");
+        }
+    }
+
+    [Fact]
     public void PauseStopsTimeThenResumesRestartsOrLeavesForTheMenu()
     {
         Main.Start();

@@ -21,5 +21,11 @@ namespace Units
                 Die();
             }
         }
+
+        protected override void OnDeath()
+        {
+            base.OnDeath();
+            ShowInfoPopup();
+        }
     }
 }

@@ -47,7 +47,7 @@ namespace Player
             var ab = Unit<AmyloidBoss>("AmyloidBoss", Tags.AMYLOID_BOSS);
             ab.amyloidDestruct = boom;
             ab.amyloidPrefab = a.gameObject;
-            var ucb = Unit<CellUnhealthyBoss>("UnhealthyCellBoss", Tags.UNHEALHTY_CELL_BOSS, false);
+            var ucb = Unit<CellUnhealthyBoss>("UnhealthyCellBoss", Tags.UNHEALHTY_CELL_BOSS);
             ucb.cellDestruct = boom;
             ucb.amyloidPrefab = a.gameObject;
             ucb.healthyCellPrefab = hc.gameObject;

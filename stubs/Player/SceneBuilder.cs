@@ -45,7 +45,7 @@ namespace Player
                 case "LevelSelect": Manager<LevelSceneManager>(); Manager<FocusController>(); break;
                 case "LoadingScene": Manager<Loading>(); break;
                 case "SettingsScene": Manager<SettingsSceneManager>(); Manager<FocusController>(); break;
-                case "StatsScene": Manager<StatsSceneManager>(); Manager<FocusController>(); break;
+                case "StatsScene": Manager<StatsSceneManager>(); break;
                 case "GameCompleteScene": Manager<GameComplete>(); break;
                 case "AboutScene": BuildAbout(); break;
                 case "CreditsScene": BuildCredits(); break;
