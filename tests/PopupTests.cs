@@ -100,7 +100,7 @@ public class PopupTests
             while (Main.Find("ProtectivedrugPickup(Clone)") == null) Main.Kill("Amyloid(Clone)");
             Main.Contact("Ship", "ProtectivedrugPickup(Clone)");
             Assert.Equal(run == 0, Play.Drawn("Shield"));
-            Play.Click("RESUME");
+            if (run == 0) Play.Click("RESUME");
             Application.LoadLevel("MainScene");
         }
     }

@@ -72,7 +72,10 @@ namespace Player
                     return;
                 case "objects":
                     foreach (GameObject g in Engine.ActiveObjects())
-                        Console.WriteLine("  " + Path(g.transform) + "  tag " + g.tag + "  at " + g.transform.position);
+                    {
+                        TextMesh mesh = g.GetComponent<TextMesh>();
+                        Console.WriteLine("  " + Path(g.transform) + "  tag " + g.tag + "  at " + g.transform.position + (mesh == null ? "" : "  text \"" + (mesh.text ?? "").Replace("\r", "").Replace("\n", "\\n") + "\""));
+                    }
                     return;
                 case "quit": Engine.QuitRequested = true; return;
                 default: Console.WriteLine("? unknown command " + w[0]); return;

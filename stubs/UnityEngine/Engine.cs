@@ -421,6 +421,7 @@ namespace UnityEngine
     {
         public string Kind, Text, Name, Image;
         internal float Alpha = 1;
+        internal bool Modal;
         public override string ToString()
         {
             return Kind + (string.IsNullOrEmpty(Text) ? "" : " \"" + Text.Replace("\r", "").Replace("\n", "\\n") + "\"") + (Name == null ? "" : " [" + Name + "]") + (Image == null ? "" : " (" + Image + ")")

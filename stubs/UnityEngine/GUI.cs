@@ -74,12 +74,12 @@ namespace UnityEngine
         internal static List<GuiItem> drawing = new List<GuiItem>(), last = new List<GuiItem>();
         internal static string focused, nextName, typed;
         private static GuiItem click;
-        private static bool clickDone;
+        private static bool clickDone, inModal;
 
         internal static void Clear()
         {
             drawing = new List<GuiItem>(); last = new List<GuiItem>();
-            focused = nextName = typed = null; click = null; color = Color.white;
+            focused = nextName = typed = null; click = null; inModal = false; color = Color.white;
         }
 
         internal static void BeginPass() { drawing = new List<GuiItem>(); nextName = null; clickDone = false; }
@@ -87,21 +87,26 @@ namespace UnityEngine
         internal static void EndPass()
         {
             last = drawing;
-            if (clickDone) click = null;
+            click = null;
         }
 
-        /// <summary>Aims a click at a control by its name, else its text, else its image, as the last pass drew them.</summary>
+        /// <summary>
+        /// Aims a click at a button the last pass drew, by its name, else its text, else its image; the
+        /// next pass spends it. While a modal window is drawn, only the buttons inside it can be clicked.
+        /// </summary>
         internal static void Click(string target)
         {
-            GuiItem byName = last.FirstOrDefault(i => i.Kind == "button" && i.Name == target);
-            GuiItem byText = last.FirstOrDefault(i => i.Kind == "button" && i.Text == target);
-            GuiItem byImage = last.FirstOrDefault(i => i.Kind == "button" && i.Image == target);
-            click = byName != null ? new GuiItem { Name = target } : byText != null ? new GuiItem { Text = target } : byImage != null ? new GuiItem { Image = target } : new GuiItem { Name = target, Text = target, Image = target };
+            bool modal = last.Any(i => i.Modal);
+            List<GuiItem> buttons = last.Where(i => i.Kind == "button" && i.Modal == modal).ToList();
+            click = buttons.Any(i => i.Name == target) ? new GuiItem { Name = target } : buttons.Any(i => i.Text == target) ? new GuiItem { Text = target }
+                : buttons.Any(i => i.Image == target) ? new GuiItem { Image = target } : null;
+            if (click == null) throw new System.ArgumentException("no control " + target);
+            click.Modal = modal;
         }
 
         internal static GuiItem Record(string kind, string text, Texture image)
         {
-            var item = new GuiItem { Kind = kind, Text = text, Name = nextName, Image = image == null ? null : image.name, Alpha = color.a };
+            var item = new GuiItem { Kind = kind, Text = text, Name = nextName, Image = image == null ? null : image.name, Alpha = color.a, Modal = inModal };
             nextName = null;
             drawing.Add(item);
             return item;
@@ -109,14 +114,19 @@ namespace UnityEngine
 
         internal static bool Clicked(GuiItem item)
         {
-            if (click == null || clickDone) return false;
+            if (click == null || clickDone || click.Modal != item.Modal) return false;
             bool hit = (click.Name != null && click.Name == item.Name) || (click.Text != null && click.Text == item.Text) || (click.Image != null && click.Image == item.Image);
             if (hit) clickDone = true;
             return hit;
         }
 
-        public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, text, null); }
-        public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return Window(id, clientRect, func, text, style); }
+        public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, string text) { return ModalWindow(id, clientRect, func, text, null); }
+        public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)
+        {
+            inModal = true;
+            try { return Window(id, clientRect, func, text, style); }
+            finally { inModal = false; }
+        }
 
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)
         {
@@ -146,10 +156,9 @@ namespace UnityEngine
 
         public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options)
         {
-            GUI.Record("field", text, null);
-            if (GUI.typed == null) return text;
-            string result = GUI.typed.Length > maxLength ? GUI.typed.Substring(0, maxLength) : GUI.typed;
+            string result = GUI.typed == null ? text : GUI.typed.Length > maxLength ? GUI.typed.Substring(0, maxLength) : GUI.typed;
             GUI.typed = null;
+            GUI.Record("field", result, null);
             return result;
         }
 
