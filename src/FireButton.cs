@@ -11,13 +11,13 @@ public class FireButton : MonoBehaviour {
 
 	void Update()
 	{
-       // Only the last touch decides hit, so an earlier touch on the button is overwritten by a
-       // later one elsewhere.
+       // Any touch held on the button sets hit, whatever the other touches do.
+       hit = false;
        for (var i = 0; i < Input.touchCount; i++)
         {
             var touch = Input.GetTouch(i);
             var point = touch.position;
-            hit = gui.HitTest(point) && touch.phase != TouchPhase.Canceled && touch.phase != TouchPhase.Ended;
+            hit = hit || (gui.HitTest(point) && touch.phase != TouchPhase.Canceled && touch.phase != TouchPhase.Ended);
         }
     }
 }

@@ -219,6 +219,7 @@ public class GameStateManager : Destroyable
             // Calculate Bonus for Arcade mode
             // Get time bonus
             LevelStar star = levelStars.FirstOrDefault(s => s.StarType == StarType.WithinTimeLimit);
+            timeRemainingBonus = 0;
             if (star != null) {
                 // Time bonus is 10 points per second left under the time star's limit, never
                 // below zero; e.g. 42 seconds against 60 gives 180.

@@ -144,7 +144,7 @@ internal class InGameHUD : DestroyableScript
 		// pending.
 		int nonSpawnedEnemies = spawner == null ? 0 : spawner.PendingEnemySpawnCount();
 		int numberLeft = GameObject.FindGameObjectsWithTag(Tags.ENEMY).Length + nonSpawnedEnemies;
-		string enemies = String.Format("{0,5:###}", numberLeft);
+		string enemies = String.Format("{0,5:##0}", numberLeft);
 		GUILayoutFactory.Label(enemiesIcon, enemies, GUILayoutFactory.GetSmallFontSize(), hudSkin, FontStyle.Normal, TextAnchor.MiddleCenter);
 	}
 

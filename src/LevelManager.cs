@@ -75,7 +75,12 @@ public class LevelManager : DestroyableScript
     {
         if (GameStateManager.Instance.Lives == 0)
         {
-            GameOver("Your ship ran out of lives!");
+            // Like completion below, game over is handled only once.
+            if (!_handledCompletionLogic)
+            {
+                _handledCompletionLogic = true;
+                GameOver("Your ship ran out of lives!");
+            }
         }
         else if (_spawner.IsFinished() || _isGameCompleted)
         {

@@ -36,9 +36,9 @@ public class LevelStar
     }
     public bool IsComplete {
         get {
-            // Lower is better. A time of 55 against a limit of 60 passes, and 0 damage against 0
-            // passes. Without a value, the star is never complete.
-            return Value.HasValue && Value.Value <= Criteria;
+            // Lower is better, but for accuracy higher is. A time of 55 against a limit of 60
+            // passes, and 0 damage against 0 passes. Without a value, the star is never complete.
+            return Value.HasValue && (StarType == StarType.MinimumAccuracy ? Value.Value >= Criteria : Value.Value <= Criteria);
         }
     }
     /// <summary>

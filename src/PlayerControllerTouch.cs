@@ -59,6 +59,16 @@ public class PlayerControllerTouch : PlayerControllerBase
 		{
 			foreach (Touch touch in Input.touches)
 			{
+				// Lifting the stick finger resets the stick, even while other fingers stay down.
+				if (touch.fingerId == leftFingerId && (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled))
+				{
+					leftHandStartPosition = new Vector2();
+					leftFingerId = -1;
+					showThumb = false;
+					engine.Stop();
+					continue;
+				}
+
 				if (touch.phase == TouchPhase.Began)
 				{
 					// Only the first touch on the left half becomes the stick; a touch starting at
@@ -166,7 +176,7 @@ public class PlayerControllerTouch : PlayerControllerBase
 			float forceY = vector2.y * touchMoveSpeed * Time.deltaTime * -1;
 
             //limit the speed
-            if (GetComponent<Rigidbody2D>().velocity.x <= maxSpeed || GetComponent<Rigidbody2D>().velocity.y <= maxSpeed)
+            if (Mathf.Abs(GetComponent<Rigidbody2D>().velocity.x) <= maxSpeed && Mathf.Abs(GetComponent<Rigidbody2D>().velocity.y) <= maxSpeed)
             {
                 GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX, forceY));
                 engine.Play();

@@ -29,6 +29,12 @@ internal static class Main
     public static int Count(string name) { return Engine.ActiveObjects().Count(g => g.name == name); }
     public static int Drawn(string image) { return Engine.Drawn.Count(i => i.Image == image); }
     public static LevelLoader Loader { get { return Object.FindObjectOfType<LevelLoader>(); } }
+    /// <summary>Every unit of that name started at a point on screen.</summary>
+    public static bool StartOnScreen(string name)
+    {
+        return Engine.ActiveObjects().Where(g => g.name == name).Select(g => Camera.main.WorldToViewportPoint(g.GetComponent<BaseUnit>().startPosition))
+            .All(v => v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1);
+    }
     public static void Spawn(GameObject prefab)
     {
         EventBus.Raise(new SpawnUnitEvent(prefab));
@@ -97,6 +103,7 @@ public class GameplayTests
         Assert.True(Play.Drawn("00:02:9"));
         Play.Frames(10);
         Assert.Equal(1, Main.Count("Amyloid(Clone)"));
+        Assert.True(Main.StartOnScreen("Amyloid(Clone)"));
         Assert.True(Play.Drawn("    5"));
         Assert.Equal(3, Main.Drawn("lifeIcon"));
         Assert.Equal(1, Main.Drawn("pauseIcon"));
@@ -136,6 +143,23 @@ public class GameplayTests
         Play.Frames(1);
         Assert.Equal(2, Main.Count("Bullet(Clone)"));
         Assert.Equal(270, ship.eulerAngles.z, 1);
+        ship.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        for (int i = 0; i < 30; i++)
+        {
+            Engine.Touch(300, 300, TouchPhase.Moved);
+            Play.Frames(1);
+        }
+        Assert.True(Math.Abs(ship.GetComponent<Rigidbody2D>().velocity.x) < 40);
+
+        // The stick finger lifts while a firing finger stays down; the next left touch is the new stick.
+        Play.Frames(1);
+        foreach (var (x, y, phase) in new[] { (100, 300, TouchPhase.Began), (100, 300, TouchPhase.Ended), (200, 100, TouchPhase.Began), (200, 400, TouchPhase.Moved) })
+        {
+            Engine.Touch(900, 300, TouchPhase.Stationary);
+            Engine.Touch(x, y, phase);
+            Play.Frames(1);
+        }
+        Assert.Equal(0, ship.eulerAngles.z, 1);
     }
 
     [Fact]
@@ -161,6 +185,10 @@ public class GameplayTests
         Main.Contact("Bullet(Clone)", "LewyBody(Clone)");
         Assert.Null(Main.Find("LewyBody(Clone)"));
 
+        Main.Spawn(loader.LewyBodyBoss);
+        Play.Frames(310);
+        Assert.True(Main.StartOnScreen("LewyBody(Clone)"));
+
         Main.Spawn(loader.AmyloidBoss);
         Main.Contact("Bullet(Clone)", "AmyloidBoss(Clone)");
         Assert.Null(Main.Find("Bullet(Clone)"));
@@ -175,6 +203,7 @@ public class GameplayTests
         Main.Contact("Ship", "UnhealthyCellBoss(Clone)");
         Assert.True(Main.Find("HealingEffect").GetComponent<ParticleSystem>().isPlaying);
         Play.Frames(600);
+        Assert.True(Main.StartOnScreen("Amyloid(Clone)"));
         Engine.Contact(Main.Find("Ship"), Main.Find("UnhealthyCellBoss(Clone)"), true);
         Play.Frames(60);
         TextMesh bar = Main.Find("/UnhealthyCellBoss(Clone)/HealthBar").GetComponent<TextMesh>();
@@ -210,6 +239,7 @@ public class GameplayTests
     {
         Main.Start();
         Main.Spawn(Main.Loader.LewyBody);
+        Main.Spawn(Main.Loader.UnhealthyCell);
         Main.Spawn(Main.Loader.Amyloid);
         Main.Spawn(Main.Loader.Amyloid);
         Main.Contact("Ship", "Amyloid(Clone)");
@@ -218,6 +248,7 @@ public class GameplayTests
         Assert.Equal(2, Main.Drawn("lifeIcon"));
         Assert.Equal(new Vector3(0.5f, 0.5f, 0), ship.position);
         Assert.True(Main.Find("LewyBody(Clone)").GetComponent<Rigidbody2D>().isKinematic);
+        Assert.True(Main.Find("UnhealthyCell(Clone)").GetComponent<Rigidbody2D>().isKinematic);
         Main.Contact("Ship", "Amyloid(Clone)");
         Assert.Equal(2, GameStateManager.Instance.Lives);
         Play.Frames(20);
@@ -348,12 +379,14 @@ public class GameplayTests
         Play.Open("MainScene");
         string folder = Path.Combine(Path.GetTempPath(), "units-" + Guid.NewGuid());
         Directory.CreateDirectory(folder);
-        File.WriteAllText(Path.Combine(folder, "units.txt"), "4,2*A,0*A2,1*PD,1*SD,1*SD;3,1*A,1*ZZ");
+        File.WriteAllText(Path.Combine(folder, "units.txt"), "4.5,2*A,0*A2,1*PD,1*SD,1*SD;3,1*A,1*ZZ");
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
         try
         {
             Resources.Use(folder);
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             Tuple<float, Queue<PendingSpawn>> load = Main.Loader.Load(1);
-            Assert.Equal(4f, load.Item1);
+            Assert.Equal(4.5f, load.Item1);
             Assert.Equal(2, load.Item2.Count);
             Assert.All(load.Item2, p => Assert.Equal("Amyloid", p.prefab.name));
             Assert.Equal(new[] { "ProtectivedrugPickup", "SuperdrugPickup" }, load.Item2.Select(p => p.powerup.name).OrderBy(n => n));
@@ -361,6 +394,7 @@ public class GameplayTests
         }
         finally
         {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
             Resources.Use(Path.Combine(AppContext.BaseDirectory, "Resources"));
         }
     }

@@ -48,11 +48,13 @@ public class RuleTests
         StarManager.SetLevelStars(5, new[] {
             new LevelStar(StarType.LevelComplete, 1, 1),
             new LevelStar(StarType.LimitOnDamageTaken, 0, 2),
-            new LevelStar(StarType.WithinTimeLimit, 60) });
+            new LevelStar(StarType.WithinTimeLimit, 60),
+            new LevelStar(StarType.MinimumAccuracy, 80, 90) });
         var stars = StarManager.GetLevelStars(5);
-        Assert.Equal(new[] { "LevelComplete 1 1", "LimitOnDamageTaken 0 2", "WithinTimeLimit 60 " },
+        Assert.Equal(new[] { "LevelComplete 1 1", "LimitOnDamageTaken 0 2", "WithinTimeLimit 60 ", "MinimumAccuracy 80 90" },
             stars.Select(s => s.StarType + " " + s.Criteria + " " + s.Value));
-        Assert.Equal(new[] { true, false, false }, stars.Select(s => s.IsComplete));
+        Assert.Equal(new[] { true, false, false, true }, stars.Select(s => s.IsComplete));
+        Assert.False(new LevelStar(StarType.MinimumAccuracy, 80, 70).IsComplete);
     }
 
     [Theory]

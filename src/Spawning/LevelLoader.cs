@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Units;
@@ -44,7 +45,7 @@ namespace Spawning {
             var powerups = new Queue<GameObject>(prefabUnits.Where(IsPowerUp));
             RandomlyAssociatePowerUps(enemyUnits, powerups);
 
-            var spawnDelay = float.Parse(line[0]);
+            var spawnDelay = float.Parse(line[0], CultureInfo.InvariantCulture);
             var result = new Tuple<float, Queue<PendingSpawn>>(spawnDelay, new Queue<PendingSpawn>(enemyUnits));
             return result;
         }

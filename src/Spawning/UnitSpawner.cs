@@ -77,8 +77,8 @@ namespace Spawning {
                 x = spawnLocation.Value.x;
             }
             else {
-                y = Random.Range(Camera.main.transform.position.y, Camera.main.pixelHeight);
-                x = Random.Range(Camera.main.transform.position.x, Camera.main.pixelWidth);
+                y = Camera.main.ScreenToWorldPoint(new Vector3(0, Random.Range(0f, Camera.main.pixelHeight))).y;
+                x = Camera.main.ScreenToWorldPoint(new Vector3(Random.Range(0f, Camera.main.pixelWidth), 0)).x;
             }
 
             Log.Debug("spawning position x = " + x + " y = " + y);

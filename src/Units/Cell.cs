@@ -15,6 +15,7 @@ namespace Units
 
         protected void Start()
         {
+            HookUpPauseEvents();
             maxSpeed = 100;
             maxTorque = 30f;
             Vector3 viewPostion = Camera.main.WorldToViewportPoint(startPosition);

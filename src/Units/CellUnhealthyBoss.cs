@@ -45,6 +45,7 @@ namespace Units
 
         void Start()
         {
+            HookUpPauseEvents();
             healPoints = StartingHealPoints;
             hitPoints = StartingHitPoints;
             healthBar = GetComponent<HealthBar>();
@@ -182,10 +183,9 @@ namespace Units
             }
 
             Log.Debug("UNHEALTHY CELL Camera scale = " + Camera.main.transform.localScale.x + ", " + Camera.main.transform.localScale.y);
-            // Range mixes the camera's world position with pixel size as bounds; the result
-            // becomes the unit's startPosition.
-            float spawningY = UnityEngine.Random.Range(Camera.main.transform.position.y, Camera.main.pixelHeight);
-            float spawningX = UnityEngine.Random.Range(Camera.main.transform.position.x, Camera.main.pixelWidth);
+            // A random point on screen, in world units, becomes the unit's startPosition.
+            float spawningY = Camera.main.ScreenToWorldPoint(new Vector3(0, UnityEngine.Random.Range(0f, Camera.main.pixelHeight))).y;
+            float spawningX = Camera.main.ScreenToWorldPoint(new Vector3(UnityEngine.Random.Range(0f, Camera.main.pixelWidth), 0)).x;
             Log.Debug("UNHEALTHY CELL spawning position x = " + spawningX + " y = " + spawningY);
             GameObject unit = null;
 

@@ -139,8 +139,8 @@ namespace Units
             {
                 return;
             }
-            float spawningY = UnityEngine.Random.Range(Camera.main.transform.position.y, Camera.main.pixelHeight);
-            float spawningX = UnityEngine.Random.Range(Camera.main.transform.position.x, Camera.main.pixelWidth);
+            float spawningY = Camera.main.ScreenToWorldPoint(new Vector3(0, UnityEngine.Random.Range(0f, Camera.main.pixelHeight))).y;
+            float spawningX = Camera.main.ScreenToWorldPoint(new Vector3(UnityEngine.Random.Range(0f, Camera.main.pixelWidth), 0)).x;
             GameObject unit = null;
 
             if (spawnType == UnitType.LB)
