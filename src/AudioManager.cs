@@ -189,7 +189,8 @@ internal class AudioManager : DestroyableScript
     }
 
     /// <summary>
-    /// Unmuted, the drum track is left at 0 so it stays silent until FadeIn raises it.
+    /// Unmuted, a drum track that is not playing is left at 0 so it stays silent until FadeIn
+    /// raises it; a playing one is set to the full 0.7.
     /// </summary>
     private void SetVolume()
     {
@@ -201,7 +202,7 @@ internal class AudioManager : DestroyableScript
         else
         {
             _mainAudioObject.GetComponent<AudioSource>().volume = 0.35f;
-            _drumsMenuObject.GetComponent<AudioSource>().volume = 0f;
+            _drumsMenuObject.GetComponent<AudioSource>().volume = _drumsMenuObject.GetComponent<AudioSource>().isPlaying ? 0.7f : 0f;
         }
     }
 
@@ -248,6 +249,7 @@ internal class AudioManager : DestroyableScript
                 yield return new WaitForSeconds(0.3f);
             }
         }
+        _drumsMenuObject.GetComponent<AudioSource>().Stop();
 
         _stopFadeIn = false;
     }
@@ -303,9 +305,9 @@ internal class AudioManager : DestroyableScript
 
     private void PlayRandomKeyboardSound(bool forceSpaceBar)
     {
-        // Random.Range with ints excludes the upper bound, so this picks one of the key clips at
-        // indices 1 to 15; the Space clip at 0 is never chosen.
-        var clip = _keyboardSounds.ElementAt(UnityEngine.Random.Range(1, 16));
+        // A space plays the Space clip at 0; otherwise Random.Range with ints excludes the upper
+        // bound, so this picks one of the key clips at indices 1 to 15.
+        var clip = _keyboardSounds.ElementAt(forceSpaceBar ? 0 : UnityEngine.Random.Range(1, 16));
         _mainAudioObject.GetComponent<AudioSource>().PlayOneShot(clip);
     }
 

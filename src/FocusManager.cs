@@ -23,7 +23,7 @@ public class FocusManager
     }
 
     /// <summary>
-    /// Throws if the focused control has no navigation entry, including when nothing has focus.
+    /// A focused control with no navigation entry, or no focus at all, moves nowhere.
     /// </summary>
     private static Navigable GetNavigable()
     {

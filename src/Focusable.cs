@@ -124,7 +124,7 @@ public class Focusable
             navigations.Add(HOME_DONATE, new Navigable(HOME_STATS, HOME_FACEBOOK, HOME_FACEBOOK, HOME_SETTINGS));
             navigations.Add(HOME_FACEBOOK, new Navigable(HOME_DONATE, null, HOME_TWITTER, HOME_SETTINGS));
             navigations.Add(HOME_TWITTER, new Navigable(HOME_DONATE, null, null, HOME_FACEBOOK));
-            navigations.Add(HOME_SETTINGS, new Navigable(HOME_DONATE, null, HOME_STATS, null));
+            navigations.Add(HOME_SETTINGS, new Navigable(HOME_DONATE, null, HOME_FACEBOOK, null));
         }
 
     }
@@ -167,8 +167,10 @@ public class Focusable
     {
         Initialise();
         Log.Debug("Trying to find navigable for control '" + focusable + "'");
-        // Initialise must run before the lookup because some keys only exist after it.
-        return navigations[focusable];
+        // Initialise must run before the lookup because some keys only exist after it. A control
+        // with no entry, or no focus at all, gets one that moves nowhere.
+        Navigable navigable;
+        return navigations.TryGetValue(focusable, out navigable) ? navigable : new Navigable();
     }
 
 }

@@ -8,31 +8,29 @@ public static class GameObjectExtensions
         // get all the mins and max's
         if (gameObject.transform.childCount > 0)
         {
-            float xMin = 0.0f;
-            float yMin = 0.0f;
-            float xMax = 0.0f;
-            float yMax = 0.0f;
+            float xMin = float.MaxValue;
+            float yMin = float.MaxValue;
+            float xMax = float.MinValue;
+            float yMax = float.MinValue;
             // Every child must carry a Renderer; a child without one throws here.
             foreach (Transform child in gameObject.transform)
             {
-                // Zero doubles as "not yet set", so a real bound of exactly zero is replaced by
-                // the next child's value.
-                if (xMin == 0 || child.GetComponent<Renderer>().bounds.min.x < xMin)
+                if (child.GetComponent<Renderer>().bounds.min.x < xMin)
                 {
                     xMin = child.GetComponent<Renderer>().bounds.min.x;
                 }
 
-                if (yMin == 0 || child.GetComponent<Renderer>().bounds.min.y < yMin)
+                if (child.GetComponent<Renderer>().bounds.min.y < yMin)
                 {
                     yMin = child.GetComponent<Renderer>().bounds.min.y;
                 }
 
-                if (xMax == 0 || child.GetComponent<Renderer>().bounds.max.x > xMax)
+                if (child.GetComponent<Renderer>().bounds.max.x > xMax)
                 {
                     xMax = child.GetComponent<Renderer>().bounds.max.x;
                 }
 
-                if (yMax == 0 || child.GetComponent<Renderer>().bounds.max.y > yMax)
+                if (child.GetComponent<Renderer>().bounds.max.y > yMax)
                 {
                     yMax = child.GetComponent<Renderer>().bounds.max.y;
                 }
@@ -43,7 +41,7 @@ public static class GameObjectExtensions
             // Screen space has y up while GUI rects have y down, so the top edge is flipped
             // against Screen.height.
             return new Rect(bottomLeft.x,
-                Screen.height - bottomLeft.y,
+                Screen.height - topRight.y,
                 topRight.x - bottomLeft.x,
                 Math.Abs(bottomLeft.y - topRight.y));
         }
@@ -53,7 +51,7 @@ public static class GameObjectExtensions
             Vector3 bottomLeft = camera.WorldToScreenPoint(new Vector3(gameObject.GetComponent<Renderer>().bounds.min.x, gameObject.GetComponent<Renderer>().bounds.min.y, 0)); // in pixels
             Vector3 topRight = camera.WorldToScreenPoint(new Vector3(gameObject.GetComponent<Renderer>().bounds.max.x, gameObject.GetComponent<Renderer>().bounds.max.y, 0)); // in pixels
             return new Rect(bottomLeft.x,
-                  Screen.height - bottomLeft.y,
+                  Screen.height - topRight.y,
                   topRight.x - bottomLeft.x,
                   Math.Abs(bottomLeft.y - topRight.y));
         }

@@ -65,7 +65,7 @@ public class HomeSceneManager : MonoBehaviour
         _twitterLinkIntegration = new TwitterLinkIntegration();
 
         // The tweets fill the queue on a background thread while DrawFooter dequeues on the main
-        // thread; the Queue itself is not synchronised.
+        // thread; both lock the queue.
         if (PlatformInfo.HasThreading())
             new Thread(() => TweetLoader.LoadTweets(_tweetsQueue)).Start();
 
@@ -82,6 +82,7 @@ public class HomeSceneManager : MonoBehaviour
         if (Input.GetButtonDown("Submit"))
             submitPressed = true;
 
+        _messageDisplayTime += Time.deltaTime;
         FadeInButtons();
     }
 
@@ -280,16 +281,17 @@ public class HomeSceneManager : MonoBehaviour
 
         // A message stays for MessagePause * 3 = 12 s before the next one is dequeued; the first
         // message is taken as soon as any is queued.
-        if (_tweetsQueue.Count > 0)
+        lock (_tweetsQueue)
         {
-            if(_currentMessage == null || _messageDisplayTime > MessagePause * 3)
+            if (_tweetsQueue.Count > 0)
             {
-                _currentMessage = _tweetsQueue.Dequeue();
-                _messageDisplayTime = 0;
+                if(_currentMessage == null || _messageDisplayTime > MessagePause * 3)
+                {
+                    _currentMessage = _tweetsQueue.Dequeue();
+                    _messageDisplayTime = 0;
+                }
             }
         }
-
-        _messageDisplayTime += Time.deltaTime;
 
         // It fades in over the first 4 s, e.g. alpha 0.5 at 2 s; it fades out between 8 and 12 s
         // only when another message is waiting, so the last one stays visible.

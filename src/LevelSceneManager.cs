@@ -164,9 +164,10 @@ public class LevelSceneManager : MonoBehaviour
 
         if (submitPressed)
         {
-            // Submit presses whichever control has focus. The focused name must be a key in
-            // buttonPresses, or the indexer throws.
-            buttonPresses[GUI.GetNameOfFocusedControl()] = true;
+            // Submit presses whichever control has focus; with no level button focused it presses
+            // nothing.
+            if (buttonPresses.ContainsKey(GUI.GetNameOfFocusedControl()))
+                buttonPresses[GUI.GetNameOfFocusedControl()] = true;
             submitPressed = false;
         }
 

@@ -87,7 +87,7 @@ public class PopupGameOver : PopupBase
 				// the player has worked their way through the other buttons
 				GUI.FocusControl ("PlayerNameTextField");
 				// Focus is forced onto the text field on every pass while it shows, so submit
-				// always goes to this control and never to a button.
+				// always goes to this control, which submits the score.
 				focused = true;
 				
 				buttonPresses ["MainScene.GameOver.Submit"] = GUILayoutFactory.Button ("MainScene.GameOver.Submit", 
@@ -132,16 +132,17 @@ public class PopupGameOver : PopupBase
 		}
 		
 		if (submitPressed) {
-			// Focused name comes from GUI focus; a name not in the map is added by the indexer
-			// instead of throwing.
-			buttonPresses [GUI.GetNameOfFocusedControl ()] = true;
+			// Focused name comes from GUI focus, the name field standing for its SUBMIT button; a
+			// name not in the map is added by the indexer instead of throwing.
+			string focusedName = GUI.GetNameOfFocusedControl ();
+			buttonPresses [focusedName == "PlayerNameTextField" ? "MainScene.GameOver.Submit" : focusedName] = true;
 			submitPressed = false;
 		}
 		
 		if (buttonPresses ["MainScene.GameOver.Submit"]) {
 			buttonPresses ["MainScene.GameOver.Submit"] = false;
-			// An empty name does nothing; the player stays on the entry screen.
-			if (string.IsNullOrEmpty (playerName)) {
+			// An empty or blank name does nothing; the player stays on the entry screen.
+			if (string.IsNullOrWhiteSpace (playerName)) {
 				return;
 			}
 			
@@ -154,8 +155,10 @@ public class PopupGameOver : PopupBase
 			}
 			
 			PlayerData.Instance.AddScore (playerName, GameStateManager.Instance.Score);
-			// From the next pass on, the leaderboard and buttons show in place of name entry.
+			// From the next pass on, the leaderboard and buttons show in place of name entry, and
+			// focus goes back to the default button.
 			hasSubmittedScore = true;
+			focused = false;
 		} else if (buttonPresses ["MainScene.GameOver.Continue"]) {
 			Application.LoadLevel ("GameCompleteScene");
 		} else if (buttonPresses ["MainScene.GameOver.Restart"]) {
@@ -216,6 +219,6 @@ public class PopupGameOver : PopupBase
 
 	protected override string DefaultFocusControlName ()
 	{
-		return "MainScene.GameOver.Restart";
+		return IsGameComplete && hasSubmittedScore ? "MainScene.GameOver.Continue" : "MainScene.GameOver.Restart";
 	}
 }

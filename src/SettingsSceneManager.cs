@@ -168,6 +168,7 @@ public class SettingsSceneManager : MonoBehaviour
 			UpdateBypassText();
 			UpdateSoundsText();
 			doubleCheckForDeletion = false;
+			focused = false;
 		}
 		else if (buttonPresses["SettingsScene.Reset.No"])
 		{

@@ -58,7 +58,7 @@ public class TweetLoader : MonoBehaviour {
 				var t = textNode.Value.Replace("&gt;", ">");
 				t = t.Replace("&amp;", "&");
 				Log.Debug((string)tweet["created_at"] + " = " + t);
-				tweets.Enqueue( t );
+				lock (tweets) tweets.Enqueue( t );
 
 			}
 

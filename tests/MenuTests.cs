@@ -119,6 +119,10 @@ public class MenuTests
         Assert.Contains(Engine.Drawn, i => i.Image == "misc-stars-1");
         Play.Click("3");
         Assert.Equal("LevelSelect", Play.Scene);
+        GUI.FocusControl("");
+        Play.Press("Down");
+        Play.Press("Submit");
+        Assert.False(Play.Printed("xception"));
         Play.Click("2");
         Assert.Equal("LoadingScene", Play.Scene);
         Assert.Equal(2, LevelManager.level);

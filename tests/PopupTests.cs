@@ -201,7 +201,7 @@ public class PopupTests
         Assert.True(Play.Drawn("GAME COMPLETE"));
         Engine.Type("Ann");
         Play.Click("SUBMIT");
-        Play.Click("MainScene.GameOver.Continue");
+        Play.Press("Submit");
         Assert.Equal("GameCompleteScene", Play.Scene);
     }
 
@@ -216,10 +216,12 @@ public class PopupTests
         Assert.True(Play.Drawn("Score: 4 points"));
         Assert.True(Play.Drawn("Rank 1 Achieved!"));
         Engine.Type("Ann");
-        Play.Click("SUBMIT");
+        Play.Press("Submit");
         Assert.True(Play.Drawn("Current Leaders"));
         Assert.True(Play.Drawn("Ann"));
-        Play.Click("RETRY");
+        Play.Press("Submit");
+        Assert.Equal(1, PlayerData.Instance.Leaderboard.Count(e => e.Name == "Ann"));
+        Assert.Equal(1, Engine.Lines.Count(l => l.Contains("analytics: gameOver")));
         Assert.Equal(4, Loads);
         Assert.Equal(3, GameStateManager.Instance.Lives);
 
