@@ -179,7 +179,7 @@ public class GameStateManager : Destroyable
 
     public int GetLivesRemainingBonus() {
         // e.g. 2 lives left gives 400 points.
-        return lives * 200; // Bonus is 200 per life remaining
+        return lives * (int)Points.LivesRemainingBonus;
     }
 
     // Call to start the game ie. setting defaults
@@ -223,7 +223,7 @@ public class GameStateManager : Destroyable
             if (star != null) {
                 // Time bonus is 10 points per second left under the time star's limit, never
                 // below zero; e.g. 42 seconds against 60 gives 180.
-                timeRemainingBonus = Math.Max((star.Criteria - (int)star.Value) * 10, 0);
+                timeRemainingBonus = Math.Max((star.Criteria - (int)star.Value) * (int)Points.TimeRemainingBonus, 0);
                 ScorePoints(timeRemainingBonus);
             }
 

@@ -24,12 +24,12 @@ public class PointsManager : DestroyableScript
             System.Action<IEvent> protectivedrugCollected = (@event) => 
 			{
 				// Each collected drug of either kind is worth a fixed 30 points.
-				GameStateManager.Instance.ScorePoints(30);
+				GameStateManager.Instance.ScorePoints((int)Points.ProtectiveDrugCollected);
             };
 
             System.Action<IEvent> superdrugColected = (@event) => 
 			{
-				GameStateManager.Instance.ScorePoints(30);
+				GameStateManager.Instance.ScorePoints((int)Points.SuperDrugCollected);
             };
 
 			EventBus.Register(this, typeof(EnemyDiedEvent), enemyDied);

@@ -73,7 +73,7 @@ public class PopupGameOver : PopupBase
 					GUILayoutFactory.GetSmallFontSize (), popupSkin);
 			
 			// Rank 10 or better counts as a place on the top ten.
-			if (scoreRank <= 10) {
+			if (scoreRank <= PlayerData.MaximumNumberOfScores) {
 				GUILayoutFactory.Label ("Rank " + scoreRank + " Achieved! Enter your name below", 
 					GUILayoutFactory.GetSmallFontSize (), popupSkin);
 				
@@ -95,7 +95,7 @@ public class PopupGameOver : PopupBase
 					"SUBMIT", 
 					iconSubmit);
 			} else {
-				GUILayoutFactory.Label ("Sorry, you didn't make the top " + 10 + ", please try again!", 
+				GUILayoutFactory.Label ("Sorry, you didn't make the top " + PlayerData.MaximumNumberOfScores + ", please try again!", 
 					GUILayoutFactory.GetSmallFontSize (), popupSkin);
 				GUILayout.Space (10);
 				ShowLeaders ();
