@@ -38,7 +38,7 @@ public class CreditsSceneManager : MonoBehaviour
     // about one second before the scene loads.
     if(top <= 0)
     {
-      alpha -= Time.deltaTime * 1f;
+      alpha -= Time.deltaTime;
       creditsStyle.normal.textColor = new Color(1, 1, 1, alpha);
     }
 

@@ -59,9 +59,7 @@ public class ElementPositioning : MonoBehaviour
         }
 
         // A z of 1 places the result one unit in front of the camera.
-        Vector3 toMove = Camera.main.ScreenToWorldPoint(new Vector3(x, y, 1));
-
-        transform.position = toMove;
+        transform.position = Camera.main.ScreenToWorldPoint(new Vector3(x, y, 1));
     }
     
     /// <summary>

@@ -60,8 +60,7 @@ Thank you. Together we will defeat dementia.";
             if (timer > letterPause)
             {
                 timer = 0;
-                var letterToAdd = text[textIndex].ToString();
-                displayedText += letterToAdd;
+                displayedText += text[textIndex].ToString();
                 // The event flags spaces so listeners can treat them apart from letters.
                 EventBus.Raise(new TypeWriterEvent(text[textIndex] == ' ' ));
                 textIndex++;

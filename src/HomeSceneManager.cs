@@ -239,11 +239,9 @@ public class HomeSceneManager : MonoBehaviour
         buttonStyle.active.background = null;
         
         //Branding Businesspartner Text (top left)
-        var brandingText = brandingAruk;
-
         // The style has no backgrounds, so only the branding image shows; a click opens the link
         // only on mobile.
-        if (!GUILayoutFactory.Button(buttonStyle, string.Empty, brandingText)) return;
+        if (!GUILayoutFactory.Button(buttonStyle, string.Empty, brandingAruk)) return;
         if(Platform.IsMobile())
             LinkUtil.Open("http://www.charity.example/?utm_source=amyloids&utm_medium=referral&utm_content=logo&utm_campaign=amyloids");
     }

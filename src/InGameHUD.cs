@@ -85,9 +85,7 @@ internal class InGameHUD : DestroyableScript
 	}
 
 	private void DrawPauseButton() {
-		Texture2D iconImage = pauseIcon;
-
-		if (GUILayoutFactory.Button(hudSkin.button, string.Empty, iconImage)) {
+		if (GUILayoutFactory.Button(hudSkin.button, string.Empty, pauseIcon)) {
             // Pausing is blocked only during the tutorial on level 1.
             if (LevelManager.level > 1  || !TutorialPopup.IsInTutorial)
 			    popupPause.enabled = true;
@@ -96,8 +94,7 @@ internal class InGameHUD : DestroyableScript
 
 	private void DrawSoundButton() {
 	    Texture2D icon = AudioManager.Instance.isMuted ? soundOffIcon : soundOnIcon;
-	    Texture2D iconImage = icon;
-	    if (GUILayoutFactory.Button(hudSkin.button, string.Empty, iconImage))
+	    if (GUILayoutFactory.Button(hudSkin.button, string.Empty, icon))
 	    {
 			AudioManager.Instance.ToggleMuted();
 		}

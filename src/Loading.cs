@@ -78,9 +78,7 @@ public class Loading : MonoBehaviour
             if (timer > letterPause)
             {
                 timer = 0;
-                char newChar = text[textIndex];
-                string newString = newChar.ToString();
-                displayedText += newString;
+                displayedText += text[textIndex].ToString();
                 // The event reports whether the character is a space, which lets listeners skip
                 // the typing sound for blanks.
                 EventBus.Raise(new TypeWriterEvent(text[textIndex] == ' '));

@@ -20,8 +20,7 @@ public class OpeningSceneManager : MonoBehaviour
         GUILayout.FlexibleSpace();
         GUILayout.BeginHorizontal();
         GUILayout.FlexibleSpace();
-        Texture2D tex = logo;
-        GUILayoutFactory.Button(skin.label, string.Empty, tex);
+        GUILayoutFactory.Button(skin.label, string.Empty, logo);
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.FlexibleSpace();

@@ -12,7 +12,6 @@ public class PointsManager : DestroyableScript
             System.Action<IEvent> enemyDied = (@event) => 
 			{
                 var evt = (EnemyDiedEvent)@event;
-				var key = evt.Unit.GetType().Name;
 				GameStateManager.Instance.ScorePoints((int)evt.Unit.PointsValue);
             };
 

@@ -23,11 +23,6 @@ public class PopupGameOver : PopupBase
 	
 	public bool IsGameComplete { get; set; }
 	
-	public PopupGameOver ()
-		: base ()
-	{
-	}
-	
 	private void Start ()
 	{
 		iconRetry = ImageLoader.LoadImage ("icon-retry");

@@ -14,11 +14,6 @@ public class PopupLevelComplete : PopupBase
 	private Texture2D menuIcon;
 	private int particlesCreated;
 
-	public PopupLevelComplete ()
-		: base ()
-	{
-	}
-	
 	private void Start ()
 	{
 		emptyStar = ImageLoader.LoadImage ("misc-emptystar");

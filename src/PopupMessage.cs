@@ -72,9 +72,8 @@ public class PopupMessage : MonoBehaviour
 
 	private void PopupContent()
 	{
-		var icon = header;
 		// Drawn as a button only to show the header image; its click result is ignored.
-		GUILayoutFactory.Button(skin.label, string.Empty, icon);
+		GUILayoutFactory.Button(skin.label, string.Empty, header);
 		GUILayout.FlexibleSpace();
 		GUILayout.Label(Message, skin.label);
 		GUILayout.FlexibleSpace();

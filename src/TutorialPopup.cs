@@ -10,8 +10,6 @@ using Spawning;
 /// </summary>
 public class TutorialPopup : MonoBehaviour
 {
-    #region Constants
-    #endregion Constants
     #region UI references
     public GUISkin skin;
     public GUISkin ButtonSkin;

@@ -131,7 +131,7 @@ namespace SimpleJSON
         {
             // Binary layout: a tag byte, an Int32 count, then each child in list order.
             aWriter.Write((byte)JSONBinaryTag.Array);
-            aWriter.Write((int)m_List.Count);
+            aWriter.Write(m_List.Count);
             for (int i = 0; i < m_List.Count; i++)
             {
                 m_List[i].Serialize(aWriter);
@@ -299,7 +299,7 @@ namespace SimpleJSON
         public override void Serialize(System.IO.BinaryWriter aWriter)
         {
             aWriter.Write((byte)JSONBinaryTag.Class);
-            aWriter.Write((int)m_Dict.Count);
+            aWriter.Write(m_Dict.Count);
             foreach (string K in m_Dict.Keys)
             {
                 aWriter.Write(K);

@@ -46,8 +46,7 @@ namespace Spawning {
             RandomlyAssociatePowerUps(enemyUnits, powerups);
 
             var spawnDelay = float.Parse(line[0], CultureInfo.InvariantCulture);
-            var result = new Tuple<float, Queue<PendingSpawn>>(spawnDelay, new Queue<PendingSpawn>(enemyUnits));
-            return result;
+            return new Tuple<float, Queue<PendingSpawn>>(spawnDelay, new Queue<PendingSpawn>(enemyUnits));
         }
 
         /// <summary>
@@ -92,8 +91,7 @@ namespace Spawning {
             var lines = text.Split(';');
             // Levels are separated by ';'. Level 1 reads entry 0, and a level past the last entry
             // throws.
-            var line = lines[level - 1].Split(',');
-            return line;
+            return lines[level - 1].Split(',');
         }
 
         private static bool IsEnemy(GameObject gameObject) {

@@ -33,10 +33,6 @@ namespace Units
         public abstract bool IsEnemy { get; }
         public abstract bool IsPowerUp { get; }
 
-        protected BaseUnit()
-        {
-        }
-
         protected void Start()
         {
             HookUpPauseEvents();
@@ -84,7 +80,6 @@ namespace Units
                 previousAngularVelocity = GetComponent<Rigidbody2D>().angularVelocity;
                 GetComponent<Rigidbody2D>().isKinematic = true;
                 GetComponent<Rigidbody2D>().Sleep();
-                return;
             });
             EventBus.Register(this, typeof(ResumeEnemyMovementEvent), unused =>
             {
@@ -100,7 +95,6 @@ namespace Units
                     GetComponent<Rigidbody2D>().isKinematic = false;
                     GetComponent<Rigidbody2D>().WakeUp();
                 }
-                return;
             });
         }
 

@@ -66,16 +66,15 @@ namespace Units
 
         private void Move()
         {
-            var speedLocal = maxSpeed;
             // A nearly stopped cell is pushed forward along its up axis; a moving one is pushed
             // backward, which slows or reverses it.
             if (GetComponent<Rigidbody2D>().velocity.magnitude < 1)
             {
-                GetComponent<Rigidbody2D>().AddForce(transform.up * speedLocal);
+                GetComponent<Rigidbody2D>().AddForce(transform.up * maxSpeed);
             }
             else
             {
-                GetComponent<Rigidbody2D>().AddForce((-(transform.up * speedLocal)));
+                GetComponent<Rigidbody2D>().AddForce(-(transform.up * maxSpeed));
             }
         }
     }

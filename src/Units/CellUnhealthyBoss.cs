@@ -75,7 +75,7 @@ namespace Units
             }
 
             // (initialHealth - health)/ initialHealth) * 100%
-            double healingPercentage = ((double)(StartingHealPoints - healPoints) / (double)StartingHealPoints) * 100.0;
+            double healingPercentage = ((double)(StartingHealPoints - healPoints) / StartingHealPoints) * 100.0;
 
             // The rate only ever shrinks as healing rises; below 25 percent the initial 5 seconds
             // is kept.
@@ -94,8 +94,7 @@ namespace Units
             
             StringBuilder text = new StringBuilder();
             text.AppendLine("HP: " + hitPoints.ToString());
-            string percentage = healingPercentage.ToString();
-            text.AppendLine("Healed: " + percentage + "%");
+            text.AppendLine("Healed: " + healingPercentage.ToString() + "%");
 
             // The health bar is rewritten only when the text differs.
             if (!string.Equals(text.ToString(), healthBar.Text, System.StringComparison.Ordinal))
