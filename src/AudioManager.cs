@@ -153,8 +153,8 @@ internal class AudioManager : DestroyableScript
         _drumsMenuObject.GetComponent<AudioSource>().clip = _drumTrack;
         // With no saved preference, sound starts muted on PC and unmuted elsewhere; the value is
         // stored as bool.ToString text so bool.Parse can read it back.
-        string tValue = Platform.IsPC() ? bool.TrueString : bool.FalseString;
-        isMuted = bool.Parse(PlayerPrefs.GetString(IsMutedPref, tValue));
+        string defaultMuted = Platform.IsPC() ? bool.TrueString : bool.FalseString;
+        isMuted = bool.Parse(PlayerPrefs.GetString(IsMutedPref, defaultMuted));
         SetVolume();
         _mainAudioObject.GetComponent<AudioSource>().Play();
 

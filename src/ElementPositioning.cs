@@ -19,15 +19,14 @@ public class ElementPositioning : MonoBehaviour
         Rect current = gameObject.ToScreenSpace(Camera.main);
         Log.Debug("Screen.width: " +Screen.width + ", Screen.height: " + Screen.height);
         Log.Debug("Got element size: " + current);
-        var theObj = gameObject;
-        var toReturn = new Rect();
+        var element = gameObject;
         // For a parent with children, sizes come from the leftmost child rather than the parent
         // itself.
         if(gameObject.transform.childCount>0)
         {
-            theObj = GetLeftMostElement();
+            element = GetLeftMostElement();
         }
-        toReturn = theObj.ToScreenSpace(Camera.main);
+        Rect elementRect = element.ToScreenSpace(Camera.main);
 
         Vector3 position = Camera.main.WorldToScreenPoint(transform.position);
         float x = position.x;
@@ -35,12 +34,12 @@ public class ElementPositioning : MonoBehaviour
 
         if (lockScreenLeft)
         {
-            x = 0 + toReturn.width / 2 + marginPixels;
+            x = 0 + elementRect.width / 2 + marginPixels;
         }
 
         if (lockScreenBottom)
         {
-            y = 0 + toReturn.height / 2 + marginPixels;
+            y = 0 + elementRect.height / 2 + marginPixels;
         }
 
         if (lockScreenRight)
@@ -48,7 +47,7 @@ public class ElementPositioning : MonoBehaviour
             // Right lock uses the element width and the own width: e.g. on an 800 px screen with
             // both widths 100 and margin 10, x = 800 + 50 - 100 - 10 = 740, the center half a
             // width in from the edge.
-            x = Screen.width + theObj.ToScreenSpace(Camera.main).width / 2 - current.width - marginPixels;
+            x = Screen.width + element.ToScreenSpace(Camera.main).width / 2 - current.width - marginPixels;
         }
 
         // If both left and right, or both top and bottom, are set, the right and top values win

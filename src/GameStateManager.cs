@@ -88,7 +88,7 @@ public class GameStateManager : Destroyable
 
     public bool ShowTutorial
     {
-        // Arcade shows it on the first level of a new playthrough only; progress mode shows it
+        // Arcade shows it on the first level of a new playthrough only; career mode shows it
         // until the player has played before.
         get { return Mode == GameMode.Arcade && levelsPlayed == 1 && !samePlaythrough || Mode == GameMode.Career && !PlayerData.Instance.PlayedBefore; }
     }
@@ -213,7 +213,7 @@ public class GameStateManager : Destroyable
     public void LevelComplete(int level, LevelStar[] levelStars) {
 
         if (Mode == GameMode.Career) {
-            // Save stars in Progress mode
+            // Save stars in career mode
             StarManager.SetLevelStars(level, levelStars);
         } else {
             // Calculate Bonus for Arcade mode

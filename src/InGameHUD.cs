@@ -126,12 +126,12 @@ internal class InGameHUD : DestroyableScript
 		double secondsFromStart = Math.Floor(Time.time - _startTime);
 		double minutesFromStart = Math.Floor(secondsFromStart / 60);
 		double timeToDisplay = (secondsFromStart % 60);
-		float miliSeconds = (Time.time - _startTime) * 100 % 100;
+		float centiseconds = (Time.time - _startTime) * 100 % 100;
 
-		if (miliSeconds > 99)
-			miliSeconds = 0;
+		if (centiseconds > 99)
+			centiseconds = 0;
 
-		string time = string.Format("{0:00}:{1:00}:{2:00}", minutesFromStart, timeToDisplay, miliSeconds);
+		string time = string.Format("{0:00}:{1:00}:{2:00}", minutesFromStart, timeToDisplay, centiseconds);
 
         GUILayoutFactory.Label(timerIcon, time, GUILayoutFactory.GetSmallFontSize(), hudSkin, FontStyle.Normal, TextAnchor.MiddleCenter);
 	}
@@ -146,9 +146,9 @@ internal class InGameHUD : DestroyableScript
 	}
 
 	private void DrawGunTemp() {
-		float barWidth = 50f;
+		float temperatureBarHeight = 50f;
 		float temperatureConversion = 2f;
-		float totalHeightWidth = 200f;
+		float temperatureBarWidth = 200f;
 
 		// The textures and styles are made once and then only their pixel is repainted each frame.
 		if (_progressBackgroundTexture == null)
@@ -181,7 +181,7 @@ internal class InGameHUD : DestroyableScript
         GUILayoutFactory.Label(tempIcon, String.Empty, 0, hudSkin, FontStyle.Normal, TextAnchor.MiddleCenter);
         // A 200 px track split at twice the temperature, e.g. 40 degrees gives a 80 px filled bar
         // and 120 px of background.
-        GUILayout.Label(string.Empty, _progressStyle, GUILayout.Height(barWidth), GUILayout.Width(_gunTemperature * temperatureConversion));
-		GUILayout.Label(string.Empty, _progressBackgroundStyle, GUILayout.Height(barWidth), GUILayout.Width(totalHeightWidth - _gunTemperature * temperatureConversion));
+        GUILayout.Label(string.Empty, _progressStyle, GUILayout.Height(temperatureBarHeight), GUILayout.Width(_gunTemperature * temperatureConversion));
+		GUILayout.Label(string.Empty, _progressBackgroundStyle, GUILayout.Height(temperatureBarHeight), GUILayout.Width(temperatureBarWidth - _gunTemperature * temperatureConversion));
     }
 }

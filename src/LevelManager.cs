@@ -51,7 +51,7 @@ public class LevelManager : DestroyableScript
         EventBus.Raise(new SceneLoadedEvent("MainScene", showAlzSplash));
 
         EventBus.Register(this, typeof(PlayerHitEvent), _playerHitEvent);
-        EventBus.Register(this, typeof(GameOverEvent), _ => GameOver(((GameOverEvent)_).Reason));
+        EventBus.Register(this, typeof(GameOverEvent), @event => GameOver(((GameOverEvent)@event).Reason));
         EventBus.Register(this, typeof(GameCompletedEvent), _ => _isGameCompleted = true);
         EventBus.Register(this, typeof(TutorialCompletedEvent), _ => Application.LoadLevel("MainScene"));
     }
@@ -104,7 +104,7 @@ public class LevelManager : DestroyableScript
                     // Stars must be worked out before LevelComplete receives them.
                     CalculateStarAchievements();
                     GameStateManager.Instance.LevelComplete(level, _levelStars);
-                    // Outside Normal mode, beating level 24 or above ends the whole game instead
+                    // Outside career mode, beating level 24 or above ends the whole game instead
                     // of moving to the next level.
                     if (GameStateManager.Instance.Mode != GameMode.Career && level >= 24)
                     {

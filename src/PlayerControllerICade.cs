@@ -111,35 +111,35 @@ public class PlayerControllerICade : PlayerControllerBase
 
     void DoMovement()
     {
-        int iA = 0;
+        int thrust = 0;
         // Opposite buttons held together cancel out to zero.
         if (keyDown[UP] != keyDown[DOWN])
         {
             if (keyDown[UP])
             {
-                iA = 1;
+                thrust = 1;
             }
             else
             {
-                iA = -1;
+                thrust = -1;
             }
         }
 
-        int iB = 0;
+        int turn = 0;
         if (keyDown[LEFT] != keyDown[RIGHT])
         {
             if (keyDown[LEFT])
             {
-                iB = -1;
+                turn = -1;
             }
             else
             {
-                iB = 1;
+                turn = 1;
             }
         }
 
-        float fSpeed = iA * desktopMoveSpeed;
-        float fRotationSpeed = iB * rotationSpeed;
+        float fSpeed = thrust * desktopMoveSpeed;
+        float fRotationSpeed = turn * rotationSpeed;
 
         fSpeed *= Time.deltaTime;
         fRotationSpeed *= Time.deltaTime;

@@ -119,10 +119,10 @@ public class PlayerControllerTouch : PlayerControllerBase
 			float thumbFingerAdjustY = thumb.height / 2;
 			// GUI coordinates run top-down while touch positions run bottom-up, hence the flip
 			// from Screen.height.
-			float f = Screen.height - (currentPosition.y + thumbFingerAdjustY / 2.0f);
+			float thumbTop = Screen.height - (currentPosition.y + thumbFingerAdjustY / 2.0f);
 
 			GUI.DrawTexture( new Rect( leftHandStartPosition.x - rotateRing.width / 2.0f, Screen.height - (leftHandStartPosition.y + rotateRing.height / 2.0f ), rotateRing.width, rotateRing.height ), rotateRing);
-			GUI.DrawTexture( new Rect(currentPosition.x - thumbFingerAdjust / 2.0f, f, thumbFingerAdjust, thumbFingerAdjustY ), thumb);
+			GUI.DrawTexture( new Rect(currentPosition.x - thumbFingerAdjust / 2.0f, thumbTop, thumbFingerAdjust, thumbFingerAdjustY ), thumb);
 		}
 	}
 	
@@ -136,7 +136,7 @@ public class PlayerControllerTouch : PlayerControllerBase
 		int thumbRadiusAccuracy = 55;
 		int actualRadius = 105;
 
-		Vector2 vector2 = new Vector2();
+		Vector2 direction = new Vector2();
 
 		float x = leftHandStartPosition.x - position.x;
 		float y = leftHandStartPosition.y - position.y;
@@ -170,10 +170,10 @@ public class PlayerControllerTouch : PlayerControllerBase
 		// Thrust applies only outside the 55 pixel dead zone, but rotation needs only 5 pixels.
 		if (x > thumbRadiusAccuracy || x < thumbRadiusAccuracy * -1 || y > thumbRadiusAccuracy || y < thumbRadiusAccuracy * -1)
 		{
-			vector2 = new Vector2(Mathf.Clamp(adjustedX / adjustedRadius, -2, 2), Mathf.Clamp(adjustedY / adjustedRadius, -2, 2));
+			direction = new Vector2(Mathf.Clamp(adjustedX / adjustedRadius, -2, 2), Mathf.Clamp(adjustedY / adjustedRadius, -2, 2));
 			
-			float forceX = vector2.x * touchMoveSpeed * Time.deltaTime * -1;
-			float forceY = vector2.y * touchMoveSpeed * Time.deltaTime * -1;
+			float forceX = direction.x * touchMoveSpeed * Time.deltaTime * -1;
+			float forceY = direction.y * touchMoveSpeed * Time.deltaTime * -1;
 
             //limit the speed
             if (Mathf.Abs(GetComponent<Rigidbody2D>().velocity.x) <= maxSpeed && Mathf.Abs(GetComponent<Rigidbody2D>().velocity.y) <= maxSpeed)

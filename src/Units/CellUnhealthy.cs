@@ -36,9 +36,9 @@ namespace Units
 
             // The new healthy cell's startPosition is this cell's world position, so it appears in
             // place.
-            var healthyDay = (GameObject)Instantiate(healthyCell, this.gameObject.transform.position,
+            var healthyObject = (GameObject)Instantiate(healthyCell, this.gameObject.transform.position,
                 this.gameObject.transform.rotation);
-            BaseUnit healthy = healthyDay.GetComponent <BaseUnit>() ;
+            BaseUnit healthy = healthyObject.GetComponent <BaseUnit>() ;
             healthy.startPosition = new Vector3(this.gameObject.transform.position.x,
                 this.gameObject.transform.position.y);
             ShowInfoPopup();
