@@ -55,10 +55,10 @@ public class TweetLoader : MonoBehaviour {
 				var textNode = tweet ["text"];
 				// Only &gt; and &amp; are unescaped. &amp; is replaced last, so "&amp;gt;" becomes
 				// "&gt;" and not ">".
-				var t = textNode.Value.Replace("&gt;", ">");
-				t = t.Replace("&amp;", "&");
-				Log.Debug((string)tweet["created_at"] + " = " + t);
-				lock (tweets) tweets.Enqueue( t );
+				var text = textNode.Value.Replace("&gt;", ">");
+				text = text.Replace("&amp;", "&");
+				Log.Debug((string)tweet["created_at"] + " = " + text);
+				lock (tweets) tweets.Enqueue( text );
 
 			}
 
@@ -120,9 +120,9 @@ public class TweetLoader : MonoBehaviour {
 		byte[] byteArray = Encoding.UTF8.GetBytes (postData);
 		request.ContentLength = byteArray.Length;
 
-		var s = request.GetRequestStream ();
-		s.Write (byteArray, 0, byteArray.Length);
-		s.Close ();
+		var requestStream = request.GetRequestStream ();
+		requestStream.Write (byteArray, 0, byteArray.Length);
+		requestStream.Close ();
 	}
 
 	private static string GetResponseBody( WebRequest request) {
